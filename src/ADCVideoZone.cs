@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Pairs a zone id with its video zone type; the id is an empty string until the constructor sets
+/// it.
+/// </summary>
+public class ADCVideoZone
+{
+	public ADCVideoZoneType zoneType;
+	public string           zoneId = string.Empty;
+
+	public ADCVideoZone( string newZoneId, ADCVideoZoneType newVideoZoneType )
+	{
+		zoneId   = newZoneId;
+		zoneType = newVideoZoneType;
+	}
+}

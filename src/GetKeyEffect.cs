@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class GetKeyEffect : MonoBehaviour
+{
+#region Unity標準メソッド
+	private void Awake()
+	{
+		animator = GetComponent<Animator>();
+		audioSource = GetComponent<AudioSource>();
+	}
+#endregion
+
+#region 通常メソッド
+	public void OnGetKey()
+	{
+		// Undoes the x flip of a mirrored parent by flipping itself. Each call flips again, so
+		// repeated calls under a flipped parent alternate.
+		if (transform.parent.localScale.x < 0){
+			transform.localScale = new Vector3(transform.localScale.x * -1, transform.localScale.y, transform.localScale.z);
+		}
+		animator.SetTrigger("OnKeyGet");
+		audioSource.Play();
+	}
+#endregion
+
+#region 通常変数
+	private Animator    animator;
+	private AudioSource audioSource;
+#endregion
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// A snapshot taken at construction; later changes to the body are not reflected.
+/// </summary>
+public class RigidbodyVelocity {
+
+    public Vector2 velocity;
+    public float angularVeloccity;
+
+	public RigidbodyVelocity(Rigidbody2D rigidbody) {
+        this.velocity = rigidbody.velocity;
+        this.angularVeloccity = rigidbody.angularVelocity;
+    }
+}
