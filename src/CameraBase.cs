@@ -5,6 +5,11 @@ public class CameraBase : MonoBehaviour
 #region Unity標準メソッド
 	virtual public void Awake()
 	{
+		Camera cam = GetComponent<Camera>();
+		if ( cam != null )
+		{
+			cam.rect = CalcAspect( aspectX, aspectY );
+		}
 	}
 #endregion
 

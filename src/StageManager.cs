@@ -301,6 +301,7 @@ public class StageManager : SingletonBase<StageManager>
 			{
 				openedStage = nextStage;
 				FadeManager.Instance.SetSelectedStage(nextStage);
+				UIStageSelectWindow.newStageOpened = true;
 			}
 		}
 	}

@@ -8,6 +8,7 @@ public class TAAdColonyManager : SingletonBase<TAAdColonyManager>
 #region Method
 	public void Initialize()
 	{
+		ADCAdManager.AddZone( ZONE_KEY, ZONE_ID, ADCVideoZoneType.V4VC );
 	}
 
 	public bool IsReady()
@@ -40,5 +41,6 @@ public class TAAdColonyManager : SingletonBase<TAAdColonyManager>
 
 #region Private variable
 	private const string ZONE_KEY = "V4VCZone1";
+	private const string ZONE_ID = "YOUR_ADCOLONY_ZONE_ID";
 #endregion
 }
