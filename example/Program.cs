@@ -4,7 +4,8 @@
 //   press NAME FRAMES   hold the pointer on an object for some frames (the time buttons)
 //   hold KEY FRAMES     hold a key (Z, X, C, R, Escape) for some frames, then release it
 //   touch FINGERS       touch the screen with some fingers for one frame
-//   drag DX DY FRAMES   drag the pointer by DX, DY pixels (on the stage's camera drag area, if there is one)
+//   drag NAME DX DY FRAMES  drag the pointer by DX, DY pixels from the screen's centre, pressed on an object
+//                       (CameraDrag in a stage, MenuBackground on the menu) or on nothing (-)
 //   run FRAMES          run frames with no input
 //   quit
 // After each command it prints the scene, the player, the time status and the gauge.
@@ -62,7 +63,9 @@ public static class Program
 			return "ok";
 		case "drag":
 			Vector3 from = new Vector3(Screen.width / 2, Screen.height / 2, 0);
-			Host.Drag(Host.FindTarget("CameraDrag"), from, from + new Vector3(ParseInt(words[1]), ParseInt(words[2]), 0), n);
+			GameObject target = words[1] == "-" ? null : Host.FindTarget(words[1]);
+			if (target == null && words[1] != "-") return "no object named " + words[1];
+			Host.Drag(target, from, from + new Vector3(ParseInt(words[2]), ParseInt(words[3]), 0), n);
 			return "ok";
 		case "run":
 			Host.RunFrames(n);

@@ -129,6 +129,7 @@ public static class Scenes
 		}
 
 		GameObject canvas = Obj("UICanvas", null, typeof(Canvas), typeof(GraphicRaycaster));
+		GameObject background = Obj("MenuBackground", canvas.transform, typeof(Image));
 		GameObject window = Obj("StageSelectWindow", canvas.transform, typeof(Animator), typeof(AudioSource));
 		TextObj("NewStageInfo", window.transform, "");
 		Text title = TextObj("Title", window.transform, "");
@@ -149,7 +150,9 @@ public static class Scenes
 		StageButtonManager buttonMgr = Obj("StageButtonManager", null, typeof(StageButtonManager)).GetComponent<StageButtonManager>();
 		buttonMgr.Set("stageSelectWindow", selectWindow);
 		cam.AddComponent<ControlCamera>().Set("stageButtonMgr", buttonMgr);
-		cam.AddComponent<StageMenuCameraAutoMove>().Set("autoMoveMarker", marker);
+		StageMenuCameraAutoMove autoMove = cam.AddComponent<StageMenuCameraAutoMove>();
+		autoMove.Set("autoMoveMarker", marker);
+		On(background, EventTriggerType.PointerDown, autoMove.Stop);
 	}
 
 	public static void Ending()
@@ -211,7 +214,7 @@ public static class Scenes
 		lift.target = liftTarget.transform;
 		lift.moveTime = 3f;
 
-		GameObject shroomTarget = Obj("MushroomTarget", null, new Vector3(3, 5, 0));
+		GameObject shroomTarget = Obj("MushroomTarget", null, new Vector3(3, 8, 0));
 		GameObject shroom = Obj("Mushroom", pausable, new Vector3(3, 3, 0));
 		GameObject top = Obj("Top", shroom.transform, new Vector3(0, 0.5f, 0));
 		foreach (string part in new[] { "stemTopAlt", "shroomRedAltMidAlt" }) Obj(part, top.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sprite = Blank();

@@ -115,7 +115,7 @@ public class CannonBall : TimelineObjectBase {
 		this.isReversed = true;
 		
 		// An entry is shown count+1 times before it is removed.
-		if (data.DecreaseCount() <= 0) {
+		if (data.DecreaseCount() < 0) {
 			this.timelineList.RemoveAt(index);
 		}
 	}

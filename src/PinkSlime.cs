@@ -201,7 +201,7 @@ public class PinkSlime : TimelineObjectBase {
 
         // Each rewind step uses up one count. The entry is removed when its count runs out, so the
         // list shrinks from the end.
-        if (record.DecreaseCount() <= 0)
+        if (record.DecreaseCount() < 0)
         {
             timelineList.RemoveAt(endIndex);
         }
