@@ -141,11 +141,13 @@ public class JobTests : GameTest
 		float start = lift.position.y;
 
 		Host.SetKey(KeyCode.Z, true);
-		Host.RunFrames(25);
+		Host.RunFrames(2);
+		Assert.True(Get<Image>("BGFrameEffect").color.a > 0.5f);
+		Host.RunFrames(23);
 		Assert.Equal(TimelineManager.TimeStatus.REVERSE, TimelineManager.Instance.GetStatus());
 		Assert.Same(Get<Image>("PushedReverse").sprite, Get<Image>("ReverseButton").sprite);
 		Assert.True(treeController.isReversed);
-		Assert.True(Get<Image>("BGFrameEffect").color.a >= 0f);
+		Assert.Equal(0f, Get<Image>("BGFrameEffect").color.a);
 		Host.SetKey(KeyCode.Z, false);
 		Host.Frame();
 		Assert.Equal(TimelineManager.TimeStatus.NORMAL, TimelineManager.Instance.GetStatus());
@@ -179,6 +181,7 @@ public class JobTests : GameTest
 		Host.RunFrames(3);
 		Assert.True(Get<GrayscaleEffect>("Main Camera").enabled);
 		Assert.Contains(Graphics.blits, m => m.shader.name == "Hidden/Grayscale Effect");
+		Assert.Contains(Graphics.blits, m => m.shader.name == "Hidden/Color Correction Effect");
 		Assert.Equal(0f, bgm.pitch);
 		Assert.True(Get<AudioSource>("clockLoop").isPlaying);
 		Assert.Equal(0f, tree.speed);
@@ -387,6 +390,10 @@ public class JobTests : GameTest
 		Assert.InRange(cam.position.x, player.position.x - 2.5f, player.position.x + 0.1f);
 		Host.Frame();
 		Assert.Equal(cam.position.x, Obj("BGCamera").transform.position.x, 3);
+		Assert.InRange(Obj("Mountain").transform.position.x, -cam.position.x / 15f, -cam.position.x / 19f);
+		player.position += new Vector3(0.5f, 0f, 0f);
+		Host.RunFrames(100);
+		Assert.True(cam.position.x > player.position.x + 1f);
 
 		Vector3 from = new Vector3(512, 384, 0);
 		float before = cam.position.x;

@@ -165,6 +165,24 @@ public class TimelineRules : GameTest
 	}
 
 	[Fact]
+	public void A_falling_block_waits_for_the_player_and_a_gimmick_moves_only_in_fast_forward_and_reverse()
+	{
+		LoadStage(1);
+		Transform block = Obj("FallingBlock").transform;
+		AnimationState turn = Get<Animation>("Gimmick").Cast<AnimationState>().Single();
+		Host.RunFrames(50);
+		Assert.Equal(4f, block.position.y, 3);
+		Assert.Equal(0f, turn.time);
+		Host.RunFrames(50);
+		Assert.True(block.position.y < 4f);
+
+		Key(KeyCode.C, 10);
+		Assert.InRange(turn.time, 0.38f, 0.46f);
+		Key(KeyCode.Z, 5);
+		Assert.InRange(turn.time, 0.15f, 0.25f);
+	}
+
+	[Fact]
 	public void Each_area_has_its_bgm_and_looping_sounds_follow_the_status_until_removed()
 	{
 		LoadStage(13);
@@ -261,6 +279,16 @@ public class RunRules : GameTest
 		ice.transform.position = new Vector3(3, -9, 0);
 		Host.RunFrames(2);
 		Assert.Equal(2f, body.velocity.x);
+
+		GameObject runner = Scenes.Obj("Runner", null, typeof(Rigidbody2D), typeof(UnitySampleAssets._2D.PlatformerCharacter2D), typeof(AutoRun));
+		runner.GetComponent<AutoRun>().speed = 1.5f;
+		TimelineManager.Instance.SetStatus(TimelineManager.TimeStatus.FORWARD);
+		Host.RunFrames(2);
+		Assert.Equal(0.75f, runner.GetComponent<Rigidbody2D>().velocity.x);
+		runner.GetComponent<AutoRun>().Flip();
+		Host.Frame();
+		Assert.Equal(-0.75f, runner.GetComponent<Rigidbody2D>().velocity.x);
+		Assert.True(runner.transform.localScale.x < 0f);
 	}
 }
 
@@ -301,7 +329,7 @@ public class ResultRules : GameTest
 	}
 
 	[Fact]
-	public void Next_after_the_last_stage_before_the_ending_plays_the_ending_and_retry_restarts()
+	public void Next_after_the_last_stage_before_the_ending_plays_the_ending_retry_restarts_and_stage_select_leaves()
 	{
 		for (int stage = 1; stage <= 32; stage++) PlayerDataUtil.SetStageClearTime(stage, 10f);
 		LoadStage(33);
@@ -316,6 +344,10 @@ public class ResultRules : GameTest
 		RunFade();
 		Assert.Equal("Stage0-1", Application.loadedLevelName);
 		Assert.False(GameManager.Instance.IsStageCleared());
+		Host.RunFrames(480);
+		Host.Tap("StageSelect");
+		RunFade();
+		Assert.Equal("StageMenu", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -362,6 +394,8 @@ public class MenuRules : GameTest
 		Transform cam = Obj("Main Camera").transform;
 		Host.Frame();
 		Assert.Equal(-2f + 5f + 0.7f, cam.position.x, 3);
+		Host.RunFrames(50);
+		Assert.True(cam.position.x > -2f + 5f + 0.7f + 0.5f);
 		Vector3 center = new Vector3(640, 360, 0);
 		Host.Drag(Obj("MenuBackground"), center, center - new Vector3(100000, 0, 0), 5);
 		Host.Frame();
