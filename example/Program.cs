@@ -8,7 +8,8 @@
 //                       (CameraDrag in a stage, MenuBackground on the menu) or on nothing (-)
 //   run FRAMES          run frames with no input
 //   quit
-// After each command it prints the scene, the player, the time status and the gauge.
+// After each command it prints the scene, the player, the time status, a lift that moves with time, the gauge,
+// and the result or the open stage window.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -89,6 +90,8 @@ public static class Program
 		if (GameObject.Find("GameManager") != null)
 		{
 			state += ", time " + TimelineManager.Instance.GetStatus();
+			GameObject lift = GameObject.Find("Elevator");
+			if (lift != null) state += ", lift at y " + lift.transform.position.y.ToString("F2", CultureInfo.InvariantCulture);
 			GameManager gm = GameManager.Instance;
 			if (gm.IsStageCleared()) state += ", CLEARED";
 			if (gm.IsGameOvered()) state += ", GAME OVER";
