@@ -139,8 +139,6 @@ public static class Scenes
 		selectWindow.Set("title", title).Set("score", score).Set("starList", stars3).Set("selectSE", Sound("select")).Set("cancelSE", Sound("cancel"));
 		ButtonObj("StartButton", window.transform, selectWindow.OnStartStage);
 		ButtonObj("CloseButton", window.transform, selectWindow.OnHideWindow);
-		ButtonObj("ButtonL", window.transform, selectWindow.OnPushButtonL);
-		ButtonObj("ButtonR", window.transform, selectWindow.OnPushButtonR);
 		ButtonObj("AchievementButton", canvas.transform, selectWindow.ShowAchievement);
 
 		GameObject back = Obj("ReturnButton", canvas.transform, new Vector3(-6, 4, 0), typeof(BoxCollider2D));

@@ -13,14 +13,13 @@ namespace UnityEngine
 		public const float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1f;
 		public static float time { get; private set; }
-		public static int frameCount { get; private set; }
 		public static float deltaTime { get { return fixedDeltaTime * timeScale; } }
 
-		internal static void Advance() { time += deltaTime; frameCount++; }
-		internal static void Reset() { timeScale = 1f; time = 0f; frameCount = 0; }
+		internal static void Advance() { time += deltaTime; }
+		internal static void Reset() { timeScale = 1f; time = 0f; }
 	}
 
-	public enum KeyCode { None = 0, Escape = 27, Space = 32, C = 99, R = 114, X = 120, Z = 122, Mouse0 = 323 }
+	public enum KeyCode { None = 0, Escape = 27, C = 99, R = 114, X = 120, Z = 122 }
 
 	public static class Input
 	{
@@ -143,8 +142,6 @@ namespace UnityEngine
 		}
 		public static void SetFloat(string key, float value) { values[key] = value.ToString("R", CultureInfo.InvariantCulture); }
 		public static void SetInt(string key, int value) { values[key] = value.ToString(CultureInfo.InvariantCulture); }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteAll() { values.Clear(); }
 
 		public static void Save()
 		{
