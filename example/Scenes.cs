@@ -166,7 +166,6 @@ public static class Scenes
 	public static void Tutorial()
 	{
 		StageParts parts = StageBase(false);
-		UIButton ui = parts.Canvas.GetComponent<UIButton>();
 		string[] names = { "ReverseButton", "StopButton", "ForwardButton" };
 		foreach (string name in names)
 		{

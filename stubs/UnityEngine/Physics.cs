@@ -163,12 +163,12 @@ namespace UnityEngine
 		{
 			if (self.isTrigger || other.isTrigger)
 			{
-				Host.Send(self.gameObject, enter ? "OnTriggerEnter2D" : "OnTriggerExit2D", other);
+				self.gameObject.SendMessage(enter ? "OnTriggerEnter2D" : "OnTriggerExit2D", other, SendMessageOptions.DontRequireReceiver);
 				return;
 			}
 			Vector2 point = (self.Center + other.Center) * 0.5f;
 			Collision2D collision = new Collision2D { collider = other, contacts = new[] { new ContactPoint2D { point = point, normal = Normal(self, other) } } };
-			Host.Send(self.gameObject, enter ? "OnCollisionEnter2D" : "OnCollisionExit2D", collision);
+			self.gameObject.SendMessage(enter ? "OnCollisionEnter2D" : "OnCollisionExit2D", collision, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }
