@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (not Unity itself): plain 2D physics. Bodies that aren't kinematic move by
-// their velocity each fixed step (no gravity, no collision response); colliders that start or stop
-// overlapping send the trigger and collision messages.
+// their velocity, slowed by their linear drag, each fixed step (no gravity, no collision response);
+// colliders that start or stop overlapping send the trigger and collision messages.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,6 +12,8 @@ namespace UnityEngine
 		public Vector2 velocity;
 		public float angularVelocity;
 		public bool isKinematic;
+		/// <summary>Linear drag: each step the velocity is divided by 1 + drag * dt.</summary>
+		public float drag;
 	}
 
 	public class Collider2D : Behaviour
@@ -138,7 +140,9 @@ namespace UnityEngine
 		{
 			foreach (Rigidbody2D body in Host.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody2D>()).ToList())
 			{
-				if (!body.isKinematic) body.transform.position += (Vector3)(body.velocity * dt);
+				if (body.isKinematic) continue;
+				body.velocity *= 1f / (1f + body.drag * dt);
+				body.transform.position += (Vector3)(body.velocity * dt);
 			}
 			List<Collider2D> colliders = Colliders();
 			touching.RemoveWhere(p => p.Item1.destroyed || p.Item2.destroyed);
