@@ -8,8 +8,8 @@
 //                       (CameraDrag in a stage, MenuBackground on the menu) or on nothing (-)
 //   run FRAMES          run frames with no input
 //   quit
-// After each command it prints the scene, the player, the time status, a lift that moves with time, the gauge,
-// and the result or the open stage window.
+// After each command it prints the scene, the player, a camera that can be dragged, the time status, a lift
+// that moves with time, the gauge, and the result or the open stage window.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -23,6 +23,9 @@ public static class Program
 		int prefs = Array.IndexOf(args, "--prefs");
 		if (prefs >= 0 && prefs + 1 < args.Length) PlayerPrefs.Folder = args[prefs + 1];
 		Host.Reset();
+		int language = Array.IndexOf(args, "--language");
+		SystemLanguage systemLanguage;
+		if (language >= 0 && language + 1 < args.Length && Enum.TryParse(args[language + 1], true, out systemLanguage)) Application.systemLanguage = systemLanguage;
 		Scenes.RegisterAll();
 		Host.LoadScene("Title");
 		Report("start");
@@ -87,6 +90,7 @@ public static class Program
 		string state = "[" + Application.loadedLevelName + "] " + result;
 		GameObject player = GameObject.Find("Player");
 		if (player != null) state += ", player at " + player.transform.position;
+		if (Camera.main != null && Camera.main.GetComponent<Rigidbody2D>() != null) state += ", camera at x " + Camera.main.transform.position.x.ToString("F2", CultureInfo.InvariantCulture);
 		if (GameObject.Find("GameManager") != null)
 		{
 			state += ", time " + TimelineManager.Instance.GetStatus();

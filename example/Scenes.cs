@@ -113,6 +113,7 @@ public static class Scenes
 		Managers();
 		GameObject marker = Obj("AutoMoveMarker", null, new Vector3(60, 0, 0));
 		GameObject cam = MainCamera(typeof(Rigidbody2D));
+		cam.GetComponent<Rigidbody2D>().drag = 3f;
 
 		GameObject grounds = Obj("Grounds", null);
 		Obj("Start", grounds.transform, new Vector3(-2, -2, 0));
@@ -234,10 +235,12 @@ public static class Scenes
 		foreach (Collider2D c in GameObject.FindGameObjectsWithTag("Refrector").Select(g => g.GetComponent<Collider2D>())) c.isTrigger = true;
 		GameObject slime = Obj("PinkSlime", pausable, new Vector3(17, -0.3f, 0), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Animator), typeof(UnitySampleAssets._2D.PlatformerCharacter2D));
 		slime.tag = "Enemy";
-		slime.AddComponent<AutoWalk>().speed = -1f;
+		AutoWalk slimeWalk = slime.AddComponent<AutoWalk>();
+		slimeWalk.speed = -1f;
+		slimeWalk.affectedByTimeScale = true;
 		slime.AddComponent<PinkSlime>();
 
-		Obj("DamageBlock", null, new Vector3(11, 6, 0), typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(Damager));
+		Obj("DamageBlock", null, new Vector3(-4, 0, 0), typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(Damager));
 		Obj("HintSign", null, new Vector3(4, 1, 0), typeof(SpriteRenderer), typeof(HintImage));
 
 		GameObject goal = Obj("Goal", null, new Vector3(12, 0, 0), typeof(BoxCollider2D));
@@ -278,6 +281,7 @@ public static class Scenes
 
 		GameObject cam = MainCamera(typeof(Rigidbody2D), typeof(GrayscaleEffect), typeof(GrayscaleEffectController));
 		cam.GetComponent<GrayscaleEffect>().shader = Shader.Find("Hidden/Grayscale Effect");
+		cam.GetComponent<Rigidbody2D>().drag = 3f;
 		cam.AddComponent<StageCamera>();
 		GameObject noise = Obj("NoiseLine", cam.transform);
 		List<GameObject> patterns = Enumerable.Range(1, 3).Select(i => Obj("Noise" + i, noise.transform)).ToList();

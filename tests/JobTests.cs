@@ -157,9 +157,16 @@ public class JobTests : GameTest
 		Key(KeyCode.X, 25);
 		Assert.InRange(lift.position.y, stopped, stopped + 0.03f);
 
+		Transform slime = Obj("PinkSlime").transform;
+		float slimeX = slime.position.x;
+		Host.Frame();
+		float slimeStep = Mathf.Abs(slime.position.x - slimeX);
 		float before = lift.position.y;
 		Host.SetKey(KeyCode.C, true);
-		Host.RunFrames(25);
+		Host.RunFrames(24);
+		slimeX = slime.position.x;
+		Host.Frame();
+		Assert.True(Mathf.Abs(slime.position.x - slimeX) > slimeStep * 1.5f);
 		Assert.Equal(2f, Time.timeScale);
 		Host.SetKey(KeyCode.C, false);
 		Host.Frame();
@@ -274,8 +281,8 @@ public class JobTests : GameTest
 		LoadStage(1);
 		Host.RunFrames(5);
 		Transform player = Obj("Player").transform;
-		Obj("DamageBlock").transform.position = player.position + new Vector3(1f, 0f, 0f);
-		Host.RunFrames(20);
+		Host.Tap("TurnButton");
+		Host.RunFrames(100);
 		Assert.True(GameManager.Instance.IsGameOvered());
 		Assert.True(Get<Animator>("UICanvas").GetBool("GameOver"));
 		Assert.False(Get<AutoWalk>("PinkSlime").enabled);
@@ -370,12 +377,13 @@ public class JobTests : GameTest
 		Application.systemLanguage = SystemLanguage.Russian;
 		LoadStage(1);
 		Host.Frame();
+		Assert.Equal("ПОДСКАЗКИ", Get<Text>("Hint.Title").text);
 		Assert.Equal(8, Get<Text>("Hint.Title").fontSize);
 		Assert.Equal(14, Get<Text>("Hint.Hint1").fontSize);
 	}
 
 	[Fact]
-	public void Job17_the_stage_camera_follows_the_player_inside_the_limits_and_glides_after_a_drag()
+	public void Job17_the_stage_camera_follows_the_player_inside_the_limits_and_glides_to_rest_after_a_drag()
 	{
 		Screen.SetResolution(1024, 768, false);
 		LoadStage(1);
@@ -402,6 +410,9 @@ public class JobTests : GameTest
 		float released = cam.position.x;
 		Host.RunFrames(10);
 		Assert.True(cam.position.x > released);
+		Host.RunFrames(200);
+		Assert.True(Get<Rigidbody2D>("Main Camera").velocity.magnitude < 0.01f);
+		Assert.InRange(cam.position.x, player.position.x - 2.5f, player.position.x + 3.1f);
 		Assert.Equal(Obj("BannerSpace").transform.position.y - 4.5f, Obj("banner").transform.position.y, 3);
 	}
 
