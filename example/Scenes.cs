@@ -260,7 +260,7 @@ public static class Scenes
 		StageParts parts = new StageParts();
 		Managers();
 		Obj("GameManager", null, typeof(GameManager));
-		parts.Pausable = Obj("PausableObjects", null).transform;
+		parts.Pausable = Obj("PausableObjects", null, typeof(PausableObjectParent)).transform;
 
 		GameObject player = Obj("Player", parts.Pausable, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Animator), typeof(UnitySampleAssets._2D.PlatformerCharacter2D));
 		player.tag = "Player";

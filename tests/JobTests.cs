@@ -293,7 +293,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job13_escape_pauses_and_stops_the_scenery_then_resumes()
+	public void Job13_escape_pauses_and_stops_the_scenery_and_the_player_then_resumes()
 	{
 		LoadStage(1);
 		UITimeGauge gauge = Get<UITimeGauge>("UICanvas");
@@ -303,14 +303,18 @@ public class JobTests : GameTest
 		Assert.True(Get<Animator>("UICanvas").GetBool("IsPaused"));
 		Assert.True(FishController.isStopped && BirdController.isStopping);
 		float time = gauge.GetCurrentTime();
+		Transform player = Obj("Player").transform;
+		float x = player.position.x;
 		Host.RunFrames(10);
 		Assert.Equal(time, gauge.GetCurrentTime());
+		Assert.Equal(x, player.position.x);
 
 		Key(KeyCode.Escape, 1);
 		Assert.False(GameManager.Instance.IsPausing());
 		Assert.False(FishController.isStopped);
 		Host.RunFrames(10);
 		Assert.True(gauge.GetCurrentTime() < time);
+		Assert.True(player.position.x > x);
 	}
 
 	[Fact]

@@ -207,6 +207,27 @@ public class TimelineRules : GameTest
 public class RunRules : GameTest
 {
 	[Fact]
+	public void A_resume_gives_back_only_what_the_pause_took()
+	{
+		LoadStage(1);
+		Host.RunFrames(5);
+		AutoWalk slime = Get<AutoWalk>("PinkSlime");
+		slime.enabled = false;
+		Rigidbody2D player = Get<Rigidbody2D>("Player"), block = Get<Rigidbody2D>("Block"), falling = Get<Rigidbody2D>("FallingBlock");
+		block.angularVelocity = 5f;
+		Assert.True(falling.isKinematic && !player.isKinematic);
+		Key(KeyCode.Escape, 1);
+		Assert.False(Get<PlayerAutoWalk>("Player").enabled || Get<Animator>("Player").enabled);
+		Assert.True(player.isKinematic && block.angularVelocity == 0f);
+
+		Key(KeyCode.Escape, 1);
+		Assert.True(Get<PlayerAutoWalk>("Player").enabled && Get<Animator>("Player").enabled);
+		Assert.False(slime.enabled || player.isKinematic);
+		Assert.True(falling.isKinematic);
+		Assert.Equal(5f, block.angularVelocity);
+	}
+
+	[Fact]
 	public void The_gauge_clamps_at_zero_pinches_once_and_the_player_dies_once()
 	{
 		LoadStage(1);

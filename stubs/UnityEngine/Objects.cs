@@ -143,6 +143,11 @@ namespace UnityEngine
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
+		/// <summary>This object's components of a type, then those of its active children, depth first.</summary>
+		public T[] GetComponentsInChildren<T>()
+		{
+			return GetComponents<T>().Concat(transform.children.Where(c => c.gameObject.activeSelf).SelectMany(c => c.GetComponentsInChildren<T>())).ToArray();
+		}
 	}
 
 	public class Behaviour : Component
