@@ -329,6 +329,7 @@ public static class Scenes
 		Transform buttons = Obj("Buttons", Obj("Panel", Obj("Controller", canvas.transform).transform).transform).transform;
 		UIButton ui = canvas.AddComponent<UIButton>();
 		UIAnimationController anim = canvas.AddComponent<UIAnimationController>();
+		foreach (string trigger in new[] { "StageClear", "GameOver" }) canvas.GetComponent<Animator>().AddEvent(trigger, "DisableControllerButtonEvent");
 		Button reverse = ButtonObj("ReverseButton", buttons).GetComponent<Button>();
 		Button stop = ButtonObj("StopButton", buttons).GetComponent<Button>();
 		Button skip = ButtonObj("ForwardButton", buttons).GetComponent<Button>();

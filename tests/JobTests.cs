@@ -236,7 +236,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job10_the_goal_records_the_time_and_the_result_counts_up_with_stars()
+	public void Job10_the_goal_records_the_time_ends_the_time_controls_and_the_result_counts_up_with_stars()
 	{
 		for (int stage = 1; stage <= 4; stage++) PlayerDataUtil.SetStageClearTime(stage, 10f);
 		Host.LoadScene("Title");
@@ -253,7 +253,11 @@ public class JobTests : GameTest
 
 		Host.RunFrames(80);
 		Assert.True(Get<Animator>("UICanvas").GetBool("StageClear"));
-		Host.RunFrames(130);
+		Host.SetKey(KeyCode.C, true);
+		Host.RunFrames(10);
+		Assert.Equal(TimelineManager.TimeStatus.NORMAL, TimelineManager.Instance.GetStatus());
+		Host.SetKey(KeyCode.C, false);
+		Host.RunFrames(120);
 		Assert.Equal(StageData.GetScore(time).ToString(), Get<Text>("Score").text);
 		Assert.All(new[] { "Star1", "Star2", "Star3" }, s => Assert.Equal(1f, Get<Image>(s).color.a));
 		Assert.True(Obj("NewRecord").activeSelf);

@@ -160,13 +160,22 @@ namespace UnityEngine
 		public void Stop() { isPlaying = false; }
 	}
 
-	/// <summary>Keeps its parameters; a trigger reads as a bool that stays set.</summary>
+	/// <summary>Keeps its parameters; a trigger reads as a bool that stays set. Setting a trigger enters its
+	/// state, which sends the animation event the host named for it to the animator's GameObject.</summary>
 	public class Animator : Behaviour
 	{
 		public float speed = 1f;
 		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		public void SetTrigger(string name) { bools[name] = true; }
+		readonly Dictionary<string, string> events = new Dictionary<string, string>();
+		/// <summary>Names the function that an animation event of the trigger's state calls, as the clip would.</summary>
+		public void AddEvent(string trigger, string functionName) { events[trigger] = functionName; }
+		public void SetTrigger(string name)
+		{
+			bools[name] = true;
+			string functionName;
+			if (events.TryGetValue(name, out functionName)) gameObject.SendMessage(functionName, null);
+		}
 		public void SetBool(string name, bool value) { bools[name] = value; }
 		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
 		public void SetFloat(string name, float value) { floats[name] = value; }
