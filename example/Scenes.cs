@@ -141,6 +141,8 @@ public static class Scenes
 		ButtonObj("StartButton", window.transform, selectWindow.OnStartStage);
 		ButtonObj("CloseButton", window.transform, selectWindow.OnHideWindow);
 		ButtonObj("AchievementButton", canvas.transform, selectWindow.ShowAchievement);
+		ButtonObj("ButtonL", canvas.transform, selectWindow.OnPushButtonL);
+		ButtonObj("ButtonR", canvas.transform, selectWindow.OnPushButtonR);
 
 		GameObject back = Obj("ReturnButton", canvas.transform, new Vector3(-6, 4, 0), typeof(BoxCollider2D));
 		TextObj("Text", back.transform, "TITLE");

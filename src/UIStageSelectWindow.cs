@@ -214,12 +214,39 @@ public class UIStageSelectWindow : MonoBehaviour
         PlaySE(cancelSE);
     }
 
+    /// <summary>
+    /// Left-button part of the step sequence: L L L R R R, or R L R L R L; any unexpected press
+    /// returns it to STEP_1.
+    /// </summary>
     public void OnPushButtonL()
     {
+        switch(step)
+        {
+            case DEBUG_COMMAND_STEP.STEP_1:
+                step = DEBUG_COMMAND_STEP.STEP_2;
+                break;
+            case DEBUG_COMMAND_STEP.STEP_2:
+                step = DEBUG_COMMAND_STEP.STEP_3;
+                break;
+            case DEBUG_COMMAND_STEP.STEP_3:
+                step = DEBUG_COMMAND_STEP.STEP_4;
+                break;
+            case DEBUG_COMMAND_STEP.STEP_R2:
+                step = DEBUG_COMMAND_STEP.STEP_R3;
+                break;
+            case DEBUG_COMMAND_STEP.STEP_R4:
+                step = DEBUG_COMMAND_STEP.STEP_R5;
+                break;
+            case DEBUG_COMMAND_STEP.STEP_R6:
+                UnlockAllStages();
+                break;
+            default:
+                step = DEBUG_COMMAND_STEP.STEP_1;
+                break;
+        }
     }
     /// <summary>
-    /// Right-button part of a step sequence; any unexpected press returns it to STEP_1. The left
-    /// handler is empty, so steps that need it cannot be reached.
+    /// Right-button part of the step sequence; any unexpected press returns it to STEP_1.
     /// </summary>
     public void OnPushButtonR()
     {
@@ -235,19 +262,7 @@ public class UIStageSelectWindow : MonoBehaviour
                 step = DEBUG_COMMAND_STEP.STEP_6;
                 break;
             case DEBUG_COMMAND_STEP.STEP_6:
-                // The final step unlocks every stage, moves the "End" ground 26 units to the right
-                // and reloads the scene.
-                UIStageSelectWindow.isUnlocked = true;
-
-                var grounds = GameObject.Find("Grounds");
-                grounds.transform.Find ("End").position = new Vector3(grounds.transform.Find ("End").position.x + 26f,
-                                                                      grounds.transform.Find ("End").position.y,
-                                                                      grounds.transform.Find ("End").position.z );
-                
-                SingletonBase<StageManager>.Instance.OpenAllStage();
-                
-                PlaySelectSE();
-                SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(null, 0.75f);
+                UnlockAllStages();
                 break;
             case DEBUG_COMMAND_STEP.STEP_R3:
                 step = DEBUG_COMMAND_STEP.STEP_R4;
@@ -259,6 +274,23 @@ public class UIStageSelectWindow : MonoBehaviour
                 step = DEBUG_COMMAND_STEP.STEP_1;
                 break;
         }
+    }
+
+    private void UnlockAllStages()
+    {
+        // The last step of either sequence unlocks every stage, moves the "End" ground 26 units to the right
+        // and reloads the scene.
+        UIStageSelectWindow.isUnlocked = true;
+
+        var grounds = GameObject.Find("Grounds");
+        grounds.transform.Find ("End").position = new Vector3(grounds.transform.Find ("End").position.x + 26f,
+                                                              grounds.transform.Find ("End").position.y,
+                                                              grounds.transform.Find ("End").position.z );
+        
+        SingletonBase<StageManager>.Instance.OpenAllStage();
+        
+        PlaySelectSE();
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(null, 0.75f);
     }
 
 

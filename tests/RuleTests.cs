@@ -430,6 +430,19 @@ public class MenuRules : GameTest
 	}
 
 	[Fact]
+	public void The_LR_command_opens_every_stage_either_way_and_a_wrong_press_starts_it_over()
+	{
+		Host.LoadScene("StageMenu");
+		Assert.False(Get<Button>("StageButton40").interactable);
+		foreach (string button in "L L L R R L R".Split(' ')) Host.Tap("Button" + button);
+		Assert.False(UIStageSelectWindow.isUnlocked);
+		foreach (string button in "L R L R L".Split(' ')) Host.Tap("Button" + button);
+		RunFade();
+		Assert.True(UIStageSelectWindow.isUnlocked);
+		Assert.True(Get<Button>("StageButton40").interactable);
+	}
+
+	[Fact]
 	public void The_achievements_button_signs_in_first_then_shows_them()
 	{
 		Host.LoadScene("StageMenu");
