@@ -278,8 +278,8 @@ public class UIStageSelectWindow : MonoBehaviour
 
     private void UnlockAllStages()
     {
-        // The last step of either sequence unlocks every stage, moves the "End" ground 26 units to the right
-        // and reloads the scene.
+        // The last step of either sequence unlocks every stage, moves the "End" ground 26 units to
+        // the right and reloads the scene.
         UIStageSelectWindow.isUnlocked = true;
 
         var grounds = GameObject.Find("Grounds");
