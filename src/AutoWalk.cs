@@ -16,6 +16,8 @@ public class AutoWalk : MonoBehaviour
 
 	protected Rigidbody2D body;
 	protected bool jumping;
+	//	落下かジャンプで足場を離れたか。着地で歩きを再開するのはこの時だけ
+	protected bool waitingForLanding;
 
 	private UnitySampleAssets._2D.PlatformerCharacter2D characterController;
 	protected float stopTime;
@@ -49,6 +51,7 @@ public class AutoWalk : MonoBehaviour
 	public void StopWalking()
 	{
 		walking = false;
+		waitingForLanding = false;
 	}
 
 	public virtual void Start()
@@ -94,6 +97,7 @@ public class AutoWalk : MonoBehaviour
 				// finds ground.
 				body.velocity = new Vector2(0f, body.velocity.y);
 				walking = false;
+				waitingForLanding = true;
 				FallStart();
 			}
 		}
@@ -186,7 +190,7 @@ public class AutoWalk : MonoBehaviour
 		}
 
 		//	走り始める条件
-		if(!jumping && !walking)
+		if(!jumping && !walking && waitingForLanding)
 		{
 			walking = groundCheckResult;	
 		}
@@ -261,6 +265,7 @@ public class AutoWalk : MonoBehaviour
 	{
 		jumping = true;
 		walking = false;
+		waitingForLanding = true;
 	}
 
 	public void InitCharacterController()

@@ -246,6 +246,8 @@ public class JobTests : GameTest
 		Assert.Equal(8, Application.loadedLevel);
 		Host.RunFrames(300);
 		Assert.True(GameManager.Instance.IsStageCleared());
+		Host.RunFrames(2);
+		Assert.False(GameManager.Instance.IsPlayerWalking());
 		float time = PlayerDataUtil.GetStageClearTime(5);
 		Assert.InRange(time, 114f, 115f);
 		Assert.True(Obj("ClearText").activeSelf);
