@@ -102,9 +102,8 @@ public class GameManager : MonoBehaviour
 		UITimeGauge gauge = GameObject.Find("UICanvas").GetComponent<UITimeGauge>();
 		float clearTime = gauge.GetCurrentTime();
 		
-		// The time is recorded whether or not the run ended in game over. Only the clear effect
-		// below depends on isGameOvered.
-		gotHightScore = SingletonBase<StageManager>.Instance.UpdateCurrentStageClearTime(clearTime);
+		// A run that already ended in game over records no time.
+		gotHightScore = !isGameOvered && SingletonBase<StageManager>.Instance.UpdateCurrentStageClearTime(clearTime);
 
 		if(!isGameOvered)
 		{

@@ -296,6 +296,9 @@ public class JobTests : GameTest
 		Host.RunFrames(20);
 		Assert.Equal(x, player.position.x, 3);
 		Assert.DoesNotContain("[AdMob]", Output);
+		player.position = Obj("Goal").transform.position;
+		Host.RunFrames(2);
+		Assert.Equal(0f, PlayerDataUtil.GetStageClearTime(1));
 	}
 
 	[Fact]
