@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Result screen: counts the time gauge down into the score, pops a star as each star time is
@@ -112,14 +113,24 @@ public class ScoreCountEffect : MonoBehaviour {
 
         // Do not change. These are equivalent to gaugeT = 0.
         float value = 1f;
-        // All three stars are shown at once, whatever stars were earned, and each scale call plays
-        // the star sound.
-        OnUpdateStarScale0( value );
-        OnUpdateStarColor0( value );
-        OnUpdateStarScale1( value );
-        OnUpdateStarColor1( value );
-        OnUpdateStarScale2( value );
-        OnUpdateStarColor2( value );
+        // The stars that the score's time reaches are shown at once, and each scale call plays the
+        // star sound.
+        int earnedStars = stageData.starTimeList.Count( starTime => starTime <= score / 1000f );
+        if( earnedStars > 0 )
+        {
+            OnUpdateStarScale0( value );
+            OnUpdateStarColor0( value );
+        }
+        if( earnedStars > 1 )
+        {
+            OnUpdateStarScale1( value );
+            OnUpdateStarColor1( value );
+        }
+        if( earnedStars > 2 )
+        {
+            OnUpdateStarScale2( value );
+            OnUpdateStarColor2( value );
+        }
 
         scoreText.text = score.ToString();
 
@@ -143,6 +154,8 @@ public class ScoreCountEffect : MonoBehaviour {
         // over 2 s.
         score = ( gauge != null ) ? gauge.GetCurrentScore() : 0;
         float gaugeT = ( gauge != null ) ? gauge.GetCurrentTime() : 0f;
+        // The first frame's span starts at the gauge's time, so a star time just under it counts.
+        lastGaugeT = gaugeT;
 
         iTween.ValueTo( gameObject, iTween.Hash( "from", gaugeT, "to", 0f, "time", 2f, "onUpdate", "OnUpdateGaugeToScore", "onComplete", "OnEffectFinished", "onCompleteTarget", gameObject ) );
     }

@@ -328,18 +328,28 @@ public class ResultRules : GameTest
 		Assert.Equal(0f, stars[1].color.a);
 		Host.RunFrames(80);
 		Assert.Equal(new[] { 1f, 1f, 0f }, stars.Select(s => s.color.a));
+
+		LoadStage(1);
+		Host.RunFrames(5);
+		Get<UITimeGauge>("UICanvas").SetCurrentTime(65.74f);
+		Host.RunFrames(277 + 75 + 135);
+		Assert.Equal(3, StageManager.Instance.GetStageDataFromStageNumber(1).GetStarCount());
+		Assert.All(new[] { "Star1", "Star2", "Star3" }, s => Assert.Equal(1f, Get<Image>(s).color.a));
 	}
 
 	[Fact]
 	public void A_two_finger_touch_skips_the_count_and_share_uses_the_recording_when_there_is_one()
 	{
 		LoadStage(1);
-		Host.RunFrames(282 + 75 + 10);
+		Host.RunFrames(5);
+		Get<UITimeGauge>("UICanvas").SetCurrentTime(45.5f);
+		Host.RunFrames(277 + 75 + 10);
 		Assert.False(Get<Button>("Share").interactable);
 		Host.SetTouchCount(2);
 		Host.Frame();
 		Host.SetTouchCount(0);
 		Assert.True(Get<Button>("Share").interactable);
+		Assert.Equal(new[] { 1f, 1f, 0f }, new[] { "Star1", "Star2", "Star3" }.Select(s => Get<Image>(s).color.a));
 		Assert.Equal(StageData.GetScore(PlayerDataUtil.GetStageClearTime(1)).ToString(), Get<Text>("Score").text);
 		Host.Tap("Share");
 		Assert.Contains("[Recorder] sharing the recording", Output);
