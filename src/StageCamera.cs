@@ -88,6 +88,10 @@ public class StageCamera : CameraBase
 	{
 		Input.multiTouchEnabled = true;
 
+		if ( target == null )
+		{
+			return;
+		}
 		//初期のターゲットポジションを保存
 		lastTargetPosition = target.position;
 		//切替前後のカメラのＺ位置の差を計算
@@ -122,6 +126,10 @@ public class StageCamera : CameraBase
 			isWaiting = false;
 		}
 
+		if ( target == null )
+		{
+			return;
+		}
 		//ターゲット位置の変化量を求める
 		float deltaTargetPosition = (target.position - lastTargetPosition).x;
 		//変化量が一定以上の時
@@ -168,7 +176,7 @@ public class StageCamera : CameraBase
 		}
 		else
 		{
-			// Releasing starts the cool-down and hands the last drag delta to the rigidbody as its
+			// Releasing starts the cool-down and hands the drag's last speed to the rigidbody as its
 			// velocity.
 			isWaiting          = true;
 			pastTime           = 0f;
@@ -189,9 +197,10 @@ public class StageCamera : CameraBase
 	{
 		Vector3 set_pos = startPos + diff_pos;
 		set_pos.z    = startPos.z;
+		// The move since the last call over the frame's time: the drag's speed, kept for the release.
+		Vector2 velocity = ( set_pos - self.position ) / Time.deltaTime;
 		self.position = set_pos;
 
-		Vector2 velocity = new Vector2( diff_pos.x, diff_pos.y );
 		lastVelocity     = velocity;
 	}
 #endregion

@@ -427,6 +427,14 @@ public class JobTests : GameTest
 		Assert.True(Get<Rigidbody2D>("Main Camera").velocity.magnitude < 0.01f);
 		Assert.InRange(cam.position.x, player.position.x - 2.5f, player.position.x + 3.1f);
 		Assert.Equal(Obj("BannerSpace").transform.position.y - 4.5f, Obj("banner").transform.position.y, 3);
+
+		Host.Drag(Obj("CameraDrag"), from, from - new Vector3(300, 0, 0), 150);
+		Assert.InRange(Get<Rigidbody2D>("Main Camera").velocity.x, 0.9f, 1.1f);
+
+		Host.LoadScene("Empty");
+		Scenes.MainCamera(typeof(StageCamera));
+		Host.RunFrames(2);
+		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]
