@@ -173,8 +173,8 @@ public class TimelineSoundManager : SingletonMonoBehaviour<TimelineSoundManager>
     }
 
     public void PlayBGMNormally() {
-        // Restarts the BGM if it has finished or was stopped.
-        if (!this.currentBgmAudioSource.isPlaying) {
+        // Restarts the BGM if it has finished or was stopped; a level with no BGM has none to restart.
+        if (this.currentBgmAudioSource != null && !this.currentBgmAudioSource.isPlaying) {
              this.currentBgmAudioSource.Play();
         }
         this.ChangeAudioSourcePitch(this.currentBgmAudioSource, this.BGMNormalPitch);

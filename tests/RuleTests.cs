@@ -185,6 +185,11 @@ public class TimelineRules : GameTest
 	[Fact]
 	public void Each_area_has_its_bgm_and_looping_sounds_follow_the_status_until_removed()
 	{
+		Host.LoadScene("Empty");
+		new GameObject("SoundManager", typeof(TimelineSoundManager));
+		Host.Frame();
+		Assert.Empty(Host.Errors);
+
 		LoadStage(13);
 		TimelineSoundManager sound = TimelineSoundManager.Instance;
 		AudioSource motor = Scenes.Obj("Motor", null, typeof(AudioSource)).GetComponent<AudioSource>();
