@@ -26,7 +26,7 @@ public class UIWheel : MonoBehaviour {
             angle = Mathf.Atan2(touchPoint.y - transform.position.y, touchPoint.x - transform.position.x);
         }
         // The first frame of a press stores the starting angle. Later frames rotate by the change
-        // from it.
+        // since the frame before, in degrees.
         if (!isDragging && isClick)
         {
             touchStart = touchPoint;
@@ -37,7 +37,8 @@ public class UIWheel : MonoBehaviour {
         {
             if (isClick)
             {
-                transform.Rotate(new Vector3(0.0f, 0.0f, angle - angleStart));
+                transform.Rotate(new Vector3(0.0f, 0.0f, (angle - angleStart) * Mathf.Rad2Deg));
+                angleStart = angle;
             }
             else
             {
@@ -54,7 +55,7 @@ public class UIWheel : MonoBehaviour {
     void OnMouseDown()
     {
         isDragging = true;
-        touchStart = Input.mousePosition;
+        touchStart = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         Debug.Log("down");
     }
 
@@ -70,7 +71,7 @@ public class UIWheel : MonoBehaviour {
 
         float distance = Vector3.Distance(touchStart, touch) * direct;
 
-        Quaternion add = new Quaternion(rect.rotation.x, rect.rotation.y, rect.rotation.z + distance * Time.deltaTime / Time.timeScale, rect.rotation.w);
+        Quaternion add = rect.rotation * Quaternion.Euler(0f, 0f, distance * Time.deltaTime / Time.timeScale * Mathf.Rad2Deg);
 
         rect.rotation = add;
 

@@ -453,7 +453,7 @@ public class JobTests : GameTest
 		Transform wheel = Obj("Wheel").transform;
 		Vector3 center = Camera.main.WorldToScreenPoint(wheel.position);
 		Host.Drag(null, center + new Vector3(100, 0, 0), center + new Vector3(0, 100, 0), 5);
-		Assert.True(wheel.rotation != Quaternion.identity);
+		Assert.InRange(2f * Mathf.Atan2(wheel.rotation.z, wheel.rotation.w) * Mathf.Rad2Deg, 80f, 95f);
 
 		bool overlayTapped = false;
 		GameObject overlay = new GameObject("Overlay", typeof(Canvas), typeof(GraphicRaycaster));
