@@ -31,6 +31,9 @@ public class AnimationGimmick : TimelineObjectBase {
 	protected override void Reset()
 	{
 		this.pastTime = 0f;
+		if (this.animationState == null) {
+			return;
+		}
 		this.animationState.time = 0f;
 		this.animationState.speed = 0f;
 	}

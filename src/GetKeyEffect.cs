@@ -13,10 +13,9 @@ public class GetKeyEffect : MonoBehaviour
 #region 通常メソッド
 	public void OnGetKey()
 	{
-		// Undoes the x flip of a mirrored parent by flipping itself. Each call flips again, so
-		// repeated calls under a flipped parent alternate.
+		// Undoes the x flip of a mirrored parent by mirroring itself, once: repeated calls keep it so.
 		if (transform.parent.localScale.x < 0){
-			transform.localScale = new Vector3(transform.localScale.x * -1, transform.localScale.y, transform.localScale.z);
+			transform.localScale = new Vector3(-Mathf.Abs(transform.localScale.x), transform.localScale.y, transform.localScale.z);
 		}
 		animator.SetTrigger("OnKeyGet");
 		audioSource.Play();

@@ -132,8 +132,9 @@ public class UIButton : MonoBehaviour
 
         if (Input.GetKeyUp(KeyCode.Escape))
         {
-            // Escape toggles a local flag that is not synchronized with the on-screen pause
-            // button; ResumeEnd is called at once, so the game unpauses with no animation wait.
+            // After each press the local flag follows the game's pause state, so a pause refused
+            // after the stage has ended does not set it; ResumeEnd is called at once, so the game
+            // unpauses with no animation wait.
             if (isPaused)
             {
                 uiAnimationController.ResumeStart();
@@ -144,7 +145,7 @@ public class UIButton : MonoBehaviour
                 uiAnimationController.Pause();
             }
             
-            isPaused = !isPaused;
+            isPaused = GameManager.Instance.IsPausing();
         }
 	}
 
