@@ -47,7 +47,7 @@ public class ReturnToTitleButton : MonoBehaviour
     public void OnPushed()
     {
         // Fades out over 0.75 s before the Title scene loads.
-        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel( "Title", 0.75f );
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel( "Title", FadeManager.DEFAULT_FADE_TIME );
     }
 
     void OnUpdateText( float value )

@@ -34,7 +34,7 @@ public class TAAdColonyManager : SingletonBase<TAAdColonyManager>
 		// Only a rewarded result reloads the current level, fading over 0.75 seconds.
 		if ( success )
 		{
-			SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel( Application.loadedLevelName, 0.75f );
+			SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel( Application.loadedLevelName, FadeManager.DEFAULT_FADE_TIME );
 		}
 	}
 #endregion

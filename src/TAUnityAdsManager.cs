@@ -39,7 +39,7 @@ public class TAUnityAdsManager : SingletonBase<TAUnityAdsManager>
 		// Only a finished ad reloads the level; skipped and failed ads leave the game as it is.
 		case ShowResult.Finished:
 			Debug.Log("The ad was successfully shown.");
-			SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel( Application.loadedLevelName, 0.75f );
+			SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel( Application.loadedLevelName, FadeManager.DEFAULT_FADE_TIME );
 			break;
 		case ShowResult.Skipped:
 			Debug.LogWarning("The ad was skipped before reaching the end.");

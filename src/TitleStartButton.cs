@@ -65,7 +65,7 @@ public class TitleStartButton : MonoBehaviour
         string sceneName = isSeenTutorial ? 
             "StageMenu"
             : "Stage0-0";
-        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel (sceneName, 0.75f);
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel (sceneName, FadeManager.DEFAULT_FADE_TIME);
     }
 
     protected void OnUpdateText(float value) {

@@ -165,7 +165,7 @@ public class UIButton : MonoBehaviour
         PlaySelectSE();
         SingletonMonoBehaviour<FadeManager>.Instance.SetForceStageSelect(true);
         // Reloads the current scene through the fader, which restarts the stage.
-        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(Application.loadedLevelName, 0.75f);
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(Application.loadedLevelName, FadeManager.DEFAULT_FADE_TIME);
     }
 
     public void StartPlay()
@@ -349,7 +349,7 @@ public class UIButton : MonoBehaviour
     {
         PlaySelectSE();
         SingletonMonoBehaviour<FadeManager>.Instance.SetForceStageSelect(true);
-        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(GameManager.Instance.GetStageSelectSceneName(), 0.75f);
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(GameManager.Instance.GetStageSelectSceneName(), FadeManager.DEFAULT_FADE_TIME);
     }
 
     public void OnHintButtonPushed()
@@ -373,13 +373,13 @@ public class UIButton : MonoBehaviour
         // After the last stage the ending plays instead of the stage select.
         if(Application.loadedLevelName == "Stage4-7")
         {
-            fadeMgr.LoadLevel("Ending", 0.75f);
+            fadeMgr.LoadLevel("Ending", FadeManager.DEFAULT_FADE_TIME);
         }
         else
         {
             // Null is passed as the scene name here; the scene that loads is decided inside
             // FadeManager.
-            fadeMgr.LoadLevel(null, 0.75f);
+            fadeMgr.LoadLevel(null, FadeManager.DEFAULT_FADE_TIME);
         }
     }
 

@@ -97,7 +97,7 @@ public class UIStageSelectWindow : MonoBehaviour
             }
             else
             {
-                SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("Title", 0.75f);
+                SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("Title", FadeManager.DEFAULT_FADE_TIME);
             }
         }
     }
@@ -181,7 +181,7 @@ public class UIStageSelectWindow : MonoBehaviour
 
         FadeManager fadeMgr = SingletonMonoBehaviour<FadeManager>.Instance;
         fadeMgr.SetShowStage();
-        fadeMgr.LoadLevel(sceneName, 0.75f);
+        fadeMgr.LoadLevel(sceneName, FadeManager.DEFAULT_FADE_TIME);
     }
 
     public void OnHideWindow()
@@ -290,7 +290,7 @@ public class UIStageSelectWindow : MonoBehaviour
         SingletonBase<StageManager>.Instance.OpenAllStage();
         
         PlaySelectSE();
-        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(null, 0.75f);
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(null, FadeManager.DEFAULT_FADE_TIME);
     }
 
 
