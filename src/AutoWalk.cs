@@ -280,10 +280,9 @@ public class AutoWalk : MonoBehaviour
 	
 	public void IncrementSlipCount(GameObject obj)
 	{
-		bool temp;
 		// Works as a set: repeats are ignored. So SlipStart fires only for the first floor, and
 		// SlipEnd only when the last one leaves.
-		if(slipFloorMap == null || slipFloorMap.TryGetValue(obj, out temp))
+		if(slipFloorMap == null || slipFloorMap.ContainsKey(obj))
 		{
 			return;
 		}
@@ -297,8 +296,7 @@ public class AutoWalk : MonoBehaviour
 	
 	public void DecrementSlipCount(GameObject obj)
 	{
-		bool temp;
-		if(slipFloorMap == null || !slipFloorMap.TryGetValue(obj, out temp))
+		if(slipFloorMap == null || !slipFloorMap.ContainsKey(obj))
 		{
 			return;
 		}

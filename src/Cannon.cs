@@ -34,8 +34,7 @@ public class Cannon : MonoBehaviour {
 
 	// 砲弾生成
 	private GameObject CreateCannonBall() {
-		GameObject cannonBall = Instantiate(this.cannonBallPrefab, this.releasePoint.transform.position, Quaternion.identity) as GameObject;
-		return cannonBall;
+		return Instantiate(this.cannonBallPrefab, this.releasePoint.transform.position, Quaternion.identity) as GameObject;
 	}
 	
 	// 砲弾が消えたら次の砲弾を発射する

@@ -174,8 +174,7 @@ public class ScoreCountEffect : MonoBehaviour {
         {
             // Shows the final score minus what the remaining time is still worth, so it reaches
             // the full score at gaugeT = 0.
-            float scoreWork =  score - StageData.GetScore( gaugeT ) ;
-            scoreText.text = ((int)scoreWork).ToString();
+            scoreText.text = ( score - StageData.GetScore( gaugeT ) ).ToString();
         }
 
         // ゲージを減らす
@@ -325,9 +324,9 @@ else if( newRecord != null )
         // missing.
         Transform buttonsTransform = transform.FindChild( "StageClear" ).FindChild( "Base" ).FindChild( "Buttons" );
 
-        buttonNextStage = ( (Transform)buttonsTransform.transform.FindChild( "NextStage" ) ).GetComponent<Button>();
-        buttonRetry = ( (Transform)buttonsTransform.transform.FindChild( "Retry" ) ).GetComponent<Button>();
-        buttonShare = ( (Transform)buttonsTransform.transform.FindChild( "Share" ) ).GetComponent<Button>();
+        buttonNextStage = buttonsTransform.FindChild( "NextStage" ).GetComponent<Button>();
+        buttonRetry = buttonsTransform.FindChild( "Retry" ).GetComponent<Button>();
+        buttonShare = buttonsTransform.FindChild( "Share" ).GetComponent<Button>();
     }
 
     void DisableButtons()
