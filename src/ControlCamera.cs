@@ -32,27 +32,27 @@ public class ControlCamera : CameraBase
 		if ( platform != null )
 		{
 
-			bool isFisrt = true;
+			bool isFirst = true;
 			// The first child seeds the min and max, so any child positions work, negative ones
 			// included.
 			for ( int i = 0; i < platform.transform.childCount; i++ )
 			{
 				Transform gr = platform.transform.GetChild(i);
 
-				if ( isFisrt || minPosition.x > gr.position.x ){
+				if ( isFirst || minPosition.x > gr.position.x ){
 					minPosition.x = gr.position.x;
 				}
-				if ( isFisrt || minPosition.y > gr.position.y ){
+				if ( isFirst || minPosition.y > gr.position.y ){
 					minPosition.y = gr.position.y;
 				}
-				if ( isFisrt || maxPosition.x < gr.position.x ){
+				if ( isFirst || maxPosition.x < gr.position.x ){
 					maxPosition.x = gr.position.x;
 				}
-				if ( isFisrt || maxPosition.y < gr.position.y ){
+				if ( isFirst || maxPosition.y < gr.position.y ){
 					maxPosition.y = gr.position.y;
 				}
 
-				isFisrt = false;
+				isFirst = false;
 			}
 
 			// The margins are set by hand and differ per side: x uses orthographicSize times the

@@ -27,7 +27,7 @@ public class GameManager : MonoBehaviour
 	private PlayerAutoWalk autoWalk;
 
 	//	ハイスコアを更新したかどうか
-	private bool gotHightScore;
+	private bool gotHighScore;
 
 	private string stageSelectSceneName = "StageMenu";
 
@@ -103,7 +103,7 @@ public class GameManager : MonoBehaviour
 		float clearTime = gauge.GetCurrentTime();
 		
 		// A run that already ended in game over records no time.
-		gotHightScore = !isGameOvered && SingletonBase<StageManager>.Instance.UpdateCurrentStageClearTime(clearTime);
+		gotHighScore = !isGameOvered && SingletonBase<StageManager>.Instance.UpdateCurrentStageClearTime(clearTime);
 
 		if(!isGameOvered)
 		{
@@ -261,7 +261,7 @@ public class GameManager : MonoBehaviour
 	public bool IsGotHighScore()
 	{
 		// True only when the last clear improved the stored record.
-		return gotHightScore;
+		return gotHighScore;
 	}
 
 	private void HaltAllEnemies()

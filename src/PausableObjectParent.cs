@@ -70,7 +70,7 @@ public class PausableObjectParent : MonoBehaviour
 		{
 			held.Key.isKinematic = heldKinematics[held.Key];
 			held.Key.velocity = held.Value.velocity;
-			held.Key.angularVelocity = held.Value.angularVeloccity;
+			held.Key.angularVelocity = held.Value.angularVelocity;
 		}
 
 		stoppedBehaviours.Clear();

@@ -6,10 +6,10 @@ using UnityEngine;
 public class RigidbodyVelocity {
 
     public Vector2 velocity;
-    public float angularVeloccity;
+    public float angularVelocity;
 
 	public RigidbodyVelocity(Rigidbody2D rigidbody) {
         this.velocity = rigidbody.velocity;
-        this.angularVeloccity = rigidbody.angularVelocity;
+        this.angularVelocity = rigidbody.angularVelocity;
     }
 }

@@ -8,10 +8,10 @@ public class StageCamera : CameraBase
 		base.Awake();
 
 		rigidBody = GetComponent<Rigidbody2D>();
-		GameObject player_pbj = GameObject.Find( "Player" );
-		if ( player_pbj != null )
+		GameObject player_obj = GameObject.Find( "Player" );
+		if ( player_obj != null )
 		{
-			target = player_pbj.transform;
+			target = player_obj.transform;
 		}
 
 		self     = GetComponent<Transform>();
