@@ -32,16 +32,16 @@ public class HintImage : MonoBehaviour {
 
     void ChangeColorPhase()
     {
-        Vector3 scrnPos1 = Camera.main.WorldToScreenPoint( transform.position );
-        Vector3 scrnPos2 = Camera.main.WorldToScreenPoint( player.transform.position );
+        Vector3 hintScreenPos = Camera.main.WorldToScreenPoint( transform.position );
+        Vector3 playerScreenPos = Camera.main.WorldToScreenPoint( player.transform.position );
 
-        float distance = Vector3.Distance( scrnPos1, scrnPos2 );
+        float distance = Vector3.Distance( hintScreenPos, playerScreenPos );
 
         // Alpha = 1 - 0.00001 * d²: 0 px gives 1.0, 100 px gives 0.9, and from about 265 px it
         // stays at the 0.3 floor.
-        float mulColor = Mathf.Clamp( -0.00001f * distance * distance + 1f, 0.3f, 1f );
+        float alpha = Mathf.Clamp( -0.00001f * distance * distance + 1f, 0.3f, 1f );
 
-        sprite.color = new Color( initialColor.r, initialColor.g, initialColor.b, mulColor );
+        sprite.color = new Color( initialColor.r, initialColor.g, initialColor.b, alpha );
 
 
     }

@@ -15,9 +15,9 @@ public class ParallaxTest : MonoBehaviour
 		// full viewport width. Example: viewport x 0.8 gives initial x plus 0.3.
 		var localPos = transform.parent.transform.TransformPoint(transform.position);
 		var parentPos = transform.parent.parent.TransformPoint(transform.parent.transform.InverseTransformPoint(localPos));
-		var camPos = Camera.main.WorldToViewportPoint(parentPos);
-		var parentParaPos = (camPos.x - 0.5f);
-		transform.position = new Vector3(initialPosition.x + parentParaPos , transform.position.y , transform.position.z);
+		var viewportPos = Camera.main.WorldToViewportPoint(parentPos);
+		var parallaxOffset = (viewportPos.x - 0.5f);
+		transform.position = new Vector3(initialPosition.x + parallaxOffset , transform.position.y , transform.position.z);
 	}
 
 #endregion

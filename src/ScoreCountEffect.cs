@@ -188,9 +188,9 @@ public class ScoreCountEffect : MonoBehaviour {
         {	// Note that starTimeList has descending order.
             // starTimeList is in descending order, so the first star to reveal is the last entry,
             // the one the falling gauge crosses first.
-            int x = stageData.starTimeList.Length - i - 1;
+            int starIndex = stageData.starTimeList.Length - i - 1;
 
-            if( !DoesGaugeEdgeReachedToStarPosition( gaugeT, x ) ) continue;
+            if( !DoesGaugeEdgeReachedToStarPosition( gaugeT, starIndex ) ) continue;
 
 			// The callback name is built from starCount, so only three stars are supported,
 			// matching the Scale/Color 0-2 methods.

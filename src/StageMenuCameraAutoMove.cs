@@ -5,7 +5,7 @@ public class StageMenuCameraAutoMove : MonoBehaviour
 #region Unity標準メソッド
 	private void Start()
 	{
-		Vector3 local_pos = new Vector3
+		Vector3 target_pos = new Vector3
 			( autoMoveMarker.transform.position.x
 			, this.transform.position.y
 			, this.transform.position.z
@@ -15,7 +15,7 @@ public class StageMenuCameraAutoMove : MonoBehaviour
 			iTween.MoveTo( this.gameObject
 						 , iTween.Hash
 						   ( "position"
-						   , local_pos
+						   , target_pos
 						   , "time"
 						      , 60.0f
 						   , "easeType"
@@ -36,7 +36,7 @@ public class StageMenuCameraAutoMove : MonoBehaviour
 	public void MoveToStart()
 	{
 
-		Vector3 local_pos = new Vector3
+		Vector3 target_pos = new Vector3
 		( autoMoveMarker.transform.position.x
 		  , this.transform.position.y
 		  , this.transform.position.z
@@ -48,7 +48,7 @@ public class StageMenuCameraAutoMove : MonoBehaviour
 		iTween.MoveTo( this.gameObject
 					 , iTween.Hash
 					   ( "position"
-					   , local_pos
+					   , target_pos
 					   , "time"
 					   , time
 					   , "easeType"

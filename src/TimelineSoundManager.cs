@@ -86,7 +86,7 @@ public class TimelineSoundManager : SingletonMonoBehaviour<TimelineSoundManager>
 	}
 
     private void ChangeCurrentBgm() {
-        var audioSource = this.LevelNameToBgmAudioClip(Application.loadedLevelName);
+        var audioSource = this.LevelNameToBgmAudioSource(Application.loadedLevelName);
         if (audioSource == null) {
             return;
         }
@@ -109,7 +109,7 @@ public class TimelineSoundManager : SingletonMonoBehaviour<TimelineSoundManager>
     /// The exact Title/StageMenu/Stage0-0 check must stay before "Stage[01]", which also matches
     /// "Stage0-0". The patterns are unanchored, so "Stage2-3" matches "Stage2".
     /// </summary>
-    private AudioSource LevelNameToBgmAudioClip(string levelName) {
+    private AudioSource LevelNameToBgmAudioSource(string levelName) {
         if (levelName == "Empty") {
             // Returning null makes ChangeCurrentBgm leave the current BGM unchanged.
             return null;

@@ -32,8 +32,8 @@ public class TitleStartButton : MonoBehaviour
         // "TapToStartButton"; the name must match the scene object exactly.
         if (Input.GetMouseButton(0))
         {
-            Vector3 a = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            Collider2D hit2d = Physics2D.OverlapPoint (a);
+            Vector3 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            Collider2D hit2d = Physics2D.OverlapPoint (pos);
             if (hit2d) {
                 GameObject obj = hit2d.transform.gameObject;
                 if (obj.name == "TapToStartButton") {

@@ -5,12 +5,12 @@ public class textFadeEffect : MonoBehaviour {
 
 	Text fadingText;
 	float fadingalpha;
-	bool flag;
+	bool isFadingIn;
 
 	// Use this for initialization
 	void Start () {
 		fadingalpha=1;
-		flag = false;
+		isFadingIn = false;
 
 		fadingText = GetComponent<Text>();
 		fadingText.color = new Vector4(fadingText.color.r,fadingText.color.g,fadingText.color.b,fadingalpha);
@@ -19,21 +19,21 @@ public class textFadeEffect : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		// The alpha swings between 0.5 and 1 at 0.5 per second, about one second each way. The
-		// flag holds the direction.
-		if(fadingalpha>0.5 && !flag){
+		// The alpha swings between 0.5 and 1 at 0.5 per second, about one second each way.
+		// isFadingIn holds the direction.
+		if(fadingalpha>0.5 && !isFadingIn){
 			fadingalpha = fadingalpha - Time.deltaTime*0.5f;
 
 			if(fadingalpha<=0.5){
-				flag = true;
+				isFadingIn = true;
 			}
 			fadingText.color = new Vector4(fadingText.color.r,fadingText.color.g,fadingText.color.b,fadingalpha);
 		}
-		if(fadingalpha<1 && flag){
+		if(fadingalpha<1 && isFadingIn){
 			fadingalpha = fadingalpha + Time.deltaTime*0.5f;
 
 			if(fadingalpha>=1){
-				flag = false;
+				isFadingIn = false;
 			}
 			fadingText.color = new Vector4(fadingText.color.r,fadingText.color.g,fadingText.color.b,fadingalpha);
 		}
