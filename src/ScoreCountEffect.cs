@@ -185,9 +185,9 @@ public class ScoreCountEffect : MonoBehaviour {
 
         // 一旦徐々に★を出現させるエフェクト
         for( int i = starCount; i < stageData.starTimeList.Length; i++ )
-        {	// Note that starTimeList has descending order.
-            // starTimeList is in descending order, so the first star to reveal is the last entry,
-            // the one the falling gauge crosses first.
+        {
+            // starTimeList is in ascending order, so the first star to reveal is the last entry,
+            // the highest time, which the falling gauge crosses first.
             int starIndex = stageData.starTimeList.Length - i - 1;
 
             if( !DoesGaugeEdgeReachedToStarPosition( gaugeT, starIndex ) ) continue;
